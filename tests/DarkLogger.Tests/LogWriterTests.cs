@@ -11,6 +11,14 @@ namespace DarkLogger.Tests
 
         private string LogPath => Path.Combine(_folder, "logs", "app.log");
 
+        private string ReadLog(FileShare share)
+        {
+            using (var reader = new StreamReader(new FileStream(LogPath, FileMode.Open, FileAccess.Read, share)))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
         private static string Lines(params string[] lines) => string.Join(Environment.NewLine, lines) + Environment.NewLine;
 
         [Fact]
@@ -49,11 +57,7 @@ namespace DarkLogger.Tests
             var logWriter = new LogWriter(LogPath);
             ILogWriter writer = logWriter;
             writer.WriteAndSave("saved", LogType.Warning);
-
-            using (var reader = new StreamReader(new FileStream(LogPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-            {
-                Assert.Equal(Lines("saved"), reader.ReadToEnd());
-            }
+            Assert.Equal(Lines("saved"), ReadLog(FileShare.ReadWrite));
             logWriter.Dispose();
         }
 
@@ -93,13 +97,10 @@ namespace DarkLogger.Tests
         {
             var writer = new LogWriter(LogPath);
             writer.WriteAndSave("kept", LogType.Log);
-            Assert.Throws<IOException>(() => new FileStream(LogPath, FileMode.Open, FileAccess.Read, FileShare.None));
+            Assert.Throws<IOException>(() => ReadLog(FileShare.None));
 
             writer.Dispose();
-            using (var reader = new StreamReader(new FileStream(LogPath, FileMode.Open, FileAccess.Read, FileShare.None)))
-            {
-                Assert.Equal(Lines("kept"), reader.ReadToEnd());
-            }
+            Assert.Equal(Lines("kept"), ReadLog(FileShare.None));
         }
     }
 }
