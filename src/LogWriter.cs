@@ -5,7 +5,7 @@ using System.Text;
 
 namespace DarkLogger
 {
-    public class LogWriter : ILogWriter
+    public class LogWriter : ILogWriter, IDisposable
     {
         private FileStream _fileStream;
         private readonly string _writerFilePath;
@@ -32,8 +32,9 @@ namespace DarkLogger
                         {
                             Directory.CreateDirectory(directory);
                             // FileMode.Create truncates any existing file, so each writer starts a
-                            // fresh log; ReadWrite sharing lets other readers open it meanwhile.
-                            _fileStream = new FileStream(_writerFilePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+                            // fresh log; a reopen after Dispose appends to it. ReadWrite sharing lets
+                            // other readers open it meanwhile.
+                            _fileStream = new FileStream(_writerFilePath, _fileStream == null ? FileMode.Create : FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                         }
                     }
                 }
@@ -85,11 +86,12 @@ namespace DarkLogger
                 {
                     foreach (var line in _log) { stream.WriteLine(line); }
 
-                    // Cleared only after every line is written, so a failed write keeps the
-                    // buffer.
-                    _log.Clear();
                     stream.Flush();
                     FileStream.Flush();
+
+                    // Cleared only after every line is flushed to the file, so a failed write
+                    // keeps the buffer.
+                    _log.Clear();
                 }
 
                 return true;

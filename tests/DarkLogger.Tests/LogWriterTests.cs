@@ -95,11 +95,16 @@ namespace DarkLogger.Tests
         [Fact]
         public void DisposeReleasesTheFile()
         {
-            var writer = new LogWriter(LogPath);
-            writer.WriteAndSave("kept", LogType.Log);
-            Assert.Throws<IOException>(() => ReadLog(FileShare.None));
+            using (var writer = new LogWriter(LogPath))
+            {
+                writer.WriteAndSave("kept", LogType.Log);
+                Assert.Throws<IOException>(() => ReadLog(FileShare.None));
 
-            writer.Dispose();
+                writer.Dispose();
+                Assert.Equal(Lines("kept"), ReadLog(FileShare.None));
+            }
+
+            // The using block disposes it a second time; the lines stay.
             Assert.Equal(Lines("kept"), ReadLog(FileShare.None));
         }
     }
