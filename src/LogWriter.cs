@@ -82,11 +82,11 @@ namespace DarkLogger
 
                 // Leave-open is true so disposing the writer does not close the shared FileStream;
                 // UTF-8 without a byte order mark.
-                using (var stream = new StreamWriter(FileStream, new UTF8Encoding(false), 1024, true))
+                using (var writer = new StreamWriter(FileStream, new UTF8Encoding(false), 1024, true))
                 {
-                    foreach (var line in _log) { stream.WriteLine(line); }
+                    foreach (var line in _log) { writer.WriteLine(line); }
 
-                    stream.Flush();
+                    writer.Flush();
                     FileStream.Flush();
 
                     // Cleared only after every line is flushed to the file, so a failed write
